@@ -1,0 +1,22 @@
+using System.ServiceModel;
+
+namespace KactusDiscovery
+{
+    public class ServiceWrapper<T>
+    {
+        #region "Canal del servidor de aplicaciones"
+
+        public T Channel { get; private set; }
+
+        /// <summary>
+        /// Abre el canal net.tcp hacia el servidor de aplicaciones (valueA: equipo, valueB: puerto).
+        /// </summary>
+        public ServiceWrapper(string valueA, string valueB)
+        {
+            NetTcpBinding lBinding = new NetTcpBinding(SecurityMode.None);
+            string lDireccion = string.Format("net.tcp://{0}:{1}/{2}", valueA, valueB, typeof(T).Name.Substring(1));
+            Channel = new ChannelFactory<T>(lBinding, lDireccion).CreateChannel();
+        }
+        #endregion
+    }
+}
