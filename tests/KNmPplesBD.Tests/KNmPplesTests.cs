@@ -21,6 +21,7 @@ namespace KNmPplesBD.Tests
             KNmPples lKNmPples = new KNmPples();
             lKNmPples.Set_Appserver("127.0.0.1", g_servidor.Puerto);
             Assert.Equal(0, lKNmPples.ProgramLogin(new object[] { "admin", "clave" }, out lMenu, out lError));
+            Assert.Equal(new object[] { "admin" }, lMenu);
             return lKNmPples;
         }
 
@@ -29,10 +30,7 @@ namespace KNmPplesBD.Tests
         {
             object lMenu;
             string lError;
-            KNmPples lKNmPples = new KNmPples();
-            lKNmPples.Set_Appserver("127.0.0.1", g_servidor.Puerto);
-            Assert.Equal(0, lKNmPples.ProgramLogin(new object[] { "admin", "clave" }, out lMenu, out lError));
-            Assert.Equal(new object[] { "admin" }, lMenu);
+            KNmPples lKNmPples = Conectar();
             Assert.Equal(1, lKNmPples.ProgramLogin(new object[] { "", "clave" }, out lMenu, out lError));
             Assert.Equal("Falta el usuario", lError);
             lKNmPples.Dispose();

@@ -14,7 +14,7 @@ namespace KNmPplesBD.Tests
     public class ServidorFixture : IDisposable
     {
         public readonly string Puerto;
-        public readonly List<string> Salida = new List<string>();
+        readonly List<string> g_salida = new List<string>();
         Process g_proceso;
 
         public ServidorFixture()
@@ -36,7 +36,7 @@ namespace KNmPplesBD.Tests
                 UseShellExecute = false,
                 RedirectStandardOutput = true
             };
-            g_proceso.OutputDataReceived += (s, e) => { lock (Salida) Salida.Add(e.Data); lListo.Set(); };
+            g_proceso.OutputDataReceived += (s, e) => { lock (g_salida) g_salida.Add(e.Data); lListo.Set(); };
             g_proceso.Start();
             g_proceso.BeginOutputReadLine();
             Assert.True(lListo.WaitOne(30000), "el servidor no inició");
@@ -45,8 +45,8 @@ namespace KNmPplesBD.Tests
         public bool Imprimio(string pStLinea)
         {
             for (int i = 0; i < 50; i++, Thread.Sleep(100))
-                lock (Salida)
-                    if (Salida.Contains(pStLinea))
+                lock (g_salida)
+                    if (g_salida.Contains(pStLinea))
                         return true;
             return false;
         }
