@@ -23,7 +23,7 @@ namespace KNmPplesWCF
             g_proveedores = args.Skip(1).ToArray();
             string lDireccion = "net.tcp://127.0.0.1:" + args[0] + "/KNmPplesWCF";
             ServiceHost lHost = new ServiceHost(typeof(KNmPplesWCF));
-            lHost.AddServiceEndpoint(typeof(IKNmPplesWCF), new NetTcpBinding(SecurityMode.None), lDireccion);
+            lHost.AddServiceEndpoint(typeof(IKNmPplesWCF), new NetTcpBinding(SecurityMode.Transport), lDireccion);
             lHost.Open();
             Console.WriteLine("Escuchando en " + lDireccion + " proveedores: " + string.Join(",", g_proveedores));
             Thread.Sleep(Timeout.Infinite);

@@ -13,7 +13,7 @@ namespace KactusDiscovery
         /// </summary>
         public ServiceWrapper(string valueA, string valueB)
         {
-            NetTcpBinding lBinding = new NetTcpBinding(SecurityMode.None);
+            NetTcpBinding lBinding = new NetTcpBinding(SecurityMode.Transport);
             string lDireccion = string.Format("net.tcp://{0}:{1}/{2}", valueA, valueB, typeof(T).Name.Substring(1));
             Channel = new ChannelFactory<T>(lBinding, lDireccion).CreateChannel();
         }
