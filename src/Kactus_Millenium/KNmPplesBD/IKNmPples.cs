@@ -7,7 +7,7 @@ namespace KNmPplesBD
     [Guid("58DC44E5-DDE1-4A3B-98B5-D6836B748F89")]
     public interface IKNmPples
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStPuerto);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();

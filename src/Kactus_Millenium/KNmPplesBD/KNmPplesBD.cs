@@ -14,8 +14,8 @@ namespace KNmPplesBD
         private object g_data_out;
         private string g_Txterror;
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
-        private string g_valueA;
-        private string g_valueB; 
+        private string g_servidor;
+        private string g_puerto; 
 
 
         public KNmPples()
@@ -26,16 +26,16 @@ namespace KNmPplesBD
 
         void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_puerto);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string pStServidor, string pStPuerto)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_servidor = pStServidor;
+            g_puerto = pStPuerto;
 
-            com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKNmPplesWCF>(valueA, valueB).Channel;
+            com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKNmPplesWCF>(pStServidor, pStPuerto).Channel;
         }
         #endregion
 

@@ -9,12 +9,12 @@ namespace KactusDiscovery
         public T Channel { get; private set; }
 
         /// <summary>
-        /// Abre el canal net.tcp hacia el servidor de aplicaciones (valueA: equipo, valueB: puerto).
+        /// Abre el canal net.tcp hacia el servidor de aplicaciones en pStServidor:pStPuerto.
         /// </summary>
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string pStServidor, string pStPuerto)
         {
             NetTcpBinding lBinding = new NetTcpBinding(SecurityMode.Transport);
-            string lDireccion = string.Format("net.tcp://{0}:{1}/{2}", valueA, valueB, typeof(T).Name.Substring(1));
+            string lDireccion = string.Format("net.tcp://{0}:{1}/{2}", pStServidor, pStPuerto, typeof(T).Name.Substring(1));
             Channel = new ChannelFactory<T>(lBinding, lDireccion).CreateChannel();
         }
         #endregion
