@@ -95,9 +95,9 @@ namespace KNmPplesBD
             }
             try
             {
-                object i = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref lParams, ref OwnerData);
+                object lObj = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref lParams, ref OwnerData);
                 Params = "";
-                return i;
+                return lObj;
             }
 
             catch (System.ServiceModel.FaultException ex)
@@ -107,16 +107,16 @@ namespace KNmPplesBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                object i = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref lParams, ref OwnerData);
+                object lObj = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref lParams, ref OwnerData);
                 Params = "";
-                return i;
+                return lObj;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object i = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref lParams, ref OwnerData);
+                object lObj = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref lParams, ref OwnerData);
                 Params = "";
-                return i;
+                return lObj;
             }
             catch (Exception ex)
             {
