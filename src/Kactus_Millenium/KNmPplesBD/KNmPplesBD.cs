@@ -454,8 +454,7 @@ namespace KNmPplesBD
             try
             {
                 object[] lTmpParams = (object[])pDataIN;
-                int retValor = com.GenerarRMT(lTmpParams);
-                return retValor;
+                return com.GenerarRMT(lTmpParams);
             }
             catch (System.ServiceModel.FaultException ex)
             {
